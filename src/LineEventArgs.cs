@@ -95,6 +95,7 @@ public class Console_redirector
         // Add a handler to catch the exit event of the process.  In this way we can properly diagnose failures and
         // pass that information back to the GUI.
         p.Exited += new System.EventHandler(FireExitEvent);
+        p.EnableRaisingEvents = true;
 
         // Launch the process
         p.Start();
@@ -149,7 +150,6 @@ public class Console_redirector
         if (!p.HasExited)
         {
             p.Kill();
-            p.Close();
             // Listeners can see ExitEvent more than once, from here and again after WaitForExit
             // returns.
             raise_ExitEvent(this, new ExitEventArgs());
