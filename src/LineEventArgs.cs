@@ -36,6 +36,11 @@ public class Console_redirector
     private System.Diagnostics.Process p;
     private string cmd;
     private string args;
+    // Kill and the launch take p in turns: Kill never meets an unstarted p, and nothing starts
+    // once Kill has run.
+    private readonly object sync = new object();
+    private bool started;
+    private bool killed;
 
     // Constructor
     public Console_redirector(string cmd, string args)
@@ -97,8 +102,25 @@ public class Console_redirector
         p.Exited += new System.EventHandler(FireExitEvent);
         p.EnableRaisingEvents = true;
 
-        // Launch the process
-        p.Start();
+        // Launch the process, unless Kill came first
+        lock (sync)
+        {
+            if (killed)
+            {
+                return;
+            }
+            try
+            {
+                p.Start();
+            }
+            catch (System.ComponentModel.Win32Exception)
+            {
+                // The program is missing or can't be started: report that as its exit.
+                raise_ExitEvent(this, new ExitEventArgs());
+                return;
+            }
+            started = true;
+        }
         // Reading can only begin after Start. Each line then arrives on a thread-pool thread, so
         // LineEvent handlers run off the UI thread.
         p.BeginOutputReadLine();
@@ -145,15 +167,17 @@ public class Console_redirector
     // Allow the user code to kill the spawned process
     public void Kill()
     {
-
-        // Start must have run and its thread must have created p first, or p is still null here.
-        if (!p.HasExited)
+        lock (sync)
         {
-            p.Kill();
-            // Listeners can see ExitEvent more than once, from here and again after WaitForExit
-            // returns.
-            raise_ExitEvent(this, new ExitEventArgs());
+            killed = true;
+            if (started && !p.HasExited)
+            {
+                p.Kill();
+                // Listeners can see ExitEvent more than once, from here and again after WaitForExit
+                // returns.
+                raise_ExitEvent(this, new ExitEventArgs());
 
+            }
         }
 
 

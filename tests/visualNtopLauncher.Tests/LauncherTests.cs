@@ -62,12 +62,15 @@ namespace visualNtopLauncher.Tests
         public void ExitShowsInTheTitle()
         {
             // The child keeps the output open longer than PumpUntil waits, so only the exit of
-            // the process itself can reach the title in time.
-            Launcher launcher = new Launcher(Shell("sleep 12 & exit 3"));
-            launcher.Show();
+            // the process itself can reach the title in time. A program that can't start ends so too.
+            foreach (Console_redirector redirector in new[] { Shell("sleep 12 & exit 3"), new Console_redirector("no-such-program", "") })
+            {
+                Launcher launcher = new Launcher(redirector);
+                launcher.Show();
 
-            Assert.True(PumpUntil(delegate { return launcher.Text == "ntop has exited"; }));
-            launcher.Close();
+                Assert.True(PumpUntil(delegate { return launcher.Text == "ntop has exited"; }));
+                launcher.Close();
+            }
         }
 
         [Fact]
@@ -91,6 +94,15 @@ namespace visualNtopLauncher.Tests
             int pid = int.Parse(shown.Split('\n')[0]);
             Assert.True(PumpUntil(delegate { return !Running(pid); }));
             Assert.True(PumpUntil(delegate { return lastLineRead; }));
+
+            // Nothing starts once Kill has run, even when it ran before the launch.
+            redirector = Shell("echo started");
+            bool started = false;
+            redirector.LineEvent += delegate { started = true; };
+            redirector.Kill();
+            redirector.Start();
+            Thread.Sleep(2000);
+            Assert.False(started);
         }
 
         private static bool Running(int pid)
