@@ -154,11 +154,9 @@ public class Console_redirector
 
     public void Start()
     {
-        System.Threading.Thread t = null;
-
         // The thread is a foreground thread by default, so it keeps the application alive until
         // the process ends.
-        t = new System.Threading.Thread(LaunchConsole);
+        System.Threading.Thread t = new System.Threading.Thread(LaunchConsole);
         t.Start();
 
     }
